@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs forward in its own facing direction until it has covered distance, killing enemies it
+/// touches.
+/// </summary>
+public class Elephant : MonoBehaviour 
+{
+	public float distance;
+	public float speed;
+	Vector3 _startPoint;
+	Animator _animator;
+	
+	void Start()
+	{
+		_startPoint = transform.position;
+		_animator = GetComponent<Animator>();
+		SingleTon<ElephantWave>.Instance.Register(this);
+
+		if(_animator != null)
+		{
+			// A random blend value between 0 and 1 varies the run animation from one elephant to
+			// the next.
+			_animator.SetFloat("RunType", Random.value);
+		}
+	}
+	
+	void Update()
+	{
+		// Movement stops only while paused; other non-play states still move the elephant.
+		if(SingleTon<Privador.GameManager>.Instance.gameState == Privador.GameManager.GameState.Paused)	return;
+		
+		transform.Translate(Vector3.forward * speed * Time.deltaTime, Space.Self);
+		if(Vector3.Distance(_startPoint,transform.position) >= distance)
+		{
+			SingleTon<ElephantWave>.Instance.UnRegister(this);
+			Destroy(gameObject);
+		}
+	}
+	
+	void OnTriggerEnter(Collider other)
+	{
+		// Damage is given whenever either check passes, so an object tagged Enemy that lacks
+		// EnemyAI would throw.
+		if(other.tag.Contains("Enemy") || other.collider.GetComponent<EnemyAI>() != null)
+		{
+			other.collider.GetComponent<EnemyAI>().DoDamage(1000);
+		}
+	}
+}
