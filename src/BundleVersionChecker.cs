@@ -13,7 +13,7 @@ public class BundleVersionChecker : MonoBehaviour
 {
     public GameObject m_NewVersionDisplayBox;
 
-    private string VERSION_CONTROL_LINK = "http://games.example/Ashoka/versionControl.json";
+    public string VERSION_CONTROL_LINK = "http://games.example/Ashoka/versionControl.json";
 
     private static float? _serverCurrentVersion = null;
     private static float? _serverForceUpdateVersion = null;

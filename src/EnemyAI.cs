@@ -298,6 +298,7 @@ public class EnemyAI : MonoBehaviour
     private void BreakShield()
     {
         SingleTon<AchievementManager>.Instance.UpdateShieldBreakCount(1);
+        DisableArmour();
     }
 
     public void DisableArmour()

@@ -92,7 +92,7 @@ public class Player_SwordCombat : FSMState
 			{
 				// Attacks only start once the enemy's own machine has reached its combat state;
 				// until then this step just waits, re-searching the tag if the enemy is missing.
-				if(_swordEnemyAI.GetComponent<EnemyAISword>().GetPlayerStateMachine().StateID == (uint)EnemyAISword_States.STATE_SWORD_COMBAT)
+				if(_swordEnemyAI.GetComponent<EnemyAISword>().GetPlayerStateMachine().StateID == (uint)SwordAI_States.Combat)
 				{
 					_owner.GetComponent<Player>().m_Model.GetComponent<Player_Model>().m_HandSword.GetComponent<TrailRenderer>().enabled = false;
 					_swordEnemyAI.GetComponent<EnemyAISword>().m_Model.GetComponent<SwordAI_Model>().m_Sword.GetComponent<TrailRenderer>().enabled = false;
@@ -163,7 +163,7 @@ public class Player_SwordCombat : FSMState
 				_swordEnemyAI.GetComponent<EnemyAISword>().m_Model.GetComponent<SwordAI_Model>().StopTranslation();
 				
 				_owner.GetComponent<Player>().m_Model.GetComponent<Animator>().speed = 1.0f;
-				_swordEnemyAI.GetComponent<EnemyAISword>().GetPlayerStateMachine().ChangeState((uint)EnemyAISword_States.STATE_DEATH);
+				_swordEnemyAI.GetComponent<EnemyAISword>().GetPlayerStateMachine().ChangeState((uint)SwordAI_States.Death);
 				_owner.GetComponent<Player>().m_Model.GetComponent<Player_Model>().m_HandSword.GetComponent<TrailRenderer>().enabled = true;
 				_xPosDict.Clear();
 				_yPosDict.Clear();
@@ -187,7 +187,7 @@ public class Player_SwordCombat : FSMState
 			if(_numOfAIToKill > 0)
 			{
 				Vector3 posToSpawnAI = _owner.GetComponent<Player>().CurrCoverPt.GetComponent<PlayerCoverPt>().m_NextCoverPoint.position;
-				_swordEnemyAI = Instantiate(Resources.Load("AI/AI_Sword",typeof(GameObject)),posToSpawnAI,Quaternion.identity)as GameObject;
+				_swordEnemyAI = Object.Instantiate(Resources.Load("AI/AI_Sword",typeof(GameObject)),posToSpawnAI,Quaternion.identity)as GameObject;
 			}
 			
 			_combatProgressor = 0;
@@ -263,7 +263,7 @@ public class Player_SwordCombat : FSMState
 		
 		GameObject HUD = SingleTon<GameManager>.Instance.GetHUD();
 		
-		Button spawnButton = Instantiate(Resources.Load("ButtonPrefab/QTButton",typeof(Button)),
+		Button spawnButton = Object.Instantiate(Resources.Load("ButtonPrefab/QTButton",typeof(Button)),
 						 Vector3.zero,
 						 Quaternion.identity)as Button;
 		

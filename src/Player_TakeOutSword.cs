@@ -32,7 +32,7 @@ public class Player_TakeOutSword : FSMState
 		_stateTimer = 0;
 		
 		Vector3 posToSpawnAI = _owner.GetComponent<Player>().CurrCoverPt.GetComponent<PlayerCoverPt>().m_NextCoverPoint.position;
-		GameObject swordAI = Instantiate(Resources.Load("AI/AI_Sword",typeof(GameObject)),posToSpawnAI,Quaternion.identity)as GameObject;
+		GameObject swordAI = Object.Instantiate(Resources.Load("AI/AI_Sword",typeof(GameObject)),posToSpawnAI,Quaternion.identity)as GameObject;
 		
 		Camera.main.GetComponent<CameraMgr>().ChangeCameraMode(CameraMode.CombatMode);
 		GameManager.Instance.GetLevelAudio().GetComponent<LevelAudio>().SwitchToPanicBG();

@@ -83,7 +83,7 @@ public class CameraMgr : MonoBehaviour
             break;
 
         case (CameraMode.CombatMode):
-
+        {
             // Change Camera Pos.
             Vector3 toPos = _player.transform.position + m_CombatOffset;
             transform.position = Vector3.Lerp(transform.position, toPos, Time.deltaTime * 5f);
@@ -93,6 +93,7 @@ public class CameraMgr : MonoBehaviour
             transform.rotation = Quaternion.Slerp(transform.rotation, toRot, Time.deltaTime * 5f);
 
             break;
+        }
         }
 
         // Camera Fade Effect

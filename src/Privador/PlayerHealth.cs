@@ -40,7 +40,7 @@ namespace Privador
         }
 
         /// <summary>
-        /// Damage is ignored in the first half second after a revive, while IMMUNED, or while a
+        /// Damage is ignored in the first half second after a revive, while in Cover, or while a
         /// shield is up. For example, a hit at _tsRevive 0.4 does nothing.
         /// </summary>
         public void DoDamage(int val)
@@ -48,7 +48,7 @@ namespace Privador
             if (_tsRevive > 0.5f)
             {
                 Player player = GetComponent<Player>();
-                if (player.GetPlayerStateMachine().StateID != (uint)PlayerStates.IMMUNED)
+                if (player.GetPlayerStateMachine().StateID != (uint)Player_States.Cover)
                 {
                     if (GetComponent<PowerUpManager>() != null)
                     {
@@ -74,7 +74,7 @@ namespace Privador
                                 player.GetHitAnimNum = 2;
 
                             // Change player to getting hit state
-                            player.GetPlayerStateMachine().ChangeState((uint)PlayerStates.HIT_OR_ATTACK);
+                            player.GetPlayerStateMachine().ChangeState((uint)Player_States.GetHit);
                         }
                     }
                     else
@@ -85,7 +85,7 @@ namespace Privador
 
                         // Change player to getting hit state
                         _prevPlayerState = player.GetPlayerStateMachine().CurrentState.StateID;
-                        player.GetPlayerStateMachine().ChangeState((uint)PlayerStates.HIT_OR_ATTACK);
+                        player.GetPlayerStateMachine().ChangeState((uint)Player_States.GetHit);
                     }
                 }
             }
@@ -96,19 +96,19 @@ namespace Privador
         }
 
         /// <summary>
-        /// Revive picks a state from the one saved at death. Shooting, auto-shooting and hit all go
-        /// back to SHOOTING, special attack is restored, and other states are left as they are.
+        /// Revive picks a state from the one saved at death. Idle, Shoot and GetHit all go back to
+        /// Idle, SwordCombat is restored, and other states are left as they are.
         /// </summary>
         public void Revive()
         {
             Player player = GetComponent<Player>();
-            if (_prevPlayerState == (uint)PlayerStates.SHOOTING || _prevPlayerState == (uint)PlayerStates.AUTO_SHOOTING || _prevPlayerState == (uint)PlayerStates.HIT_OR_ATTACK)
+            if (_prevPlayerState == (uint)Player_States.Idle || _prevPlayerState == (uint)Player_States.Shoot || _prevPlayerState == (uint)Player_States.GetHit)
             {
                 // Make the player to be in idle state
-                player.GetPlayerStateMachine().ChangeState((uint)PlayerStates.SHOOTING);
+                player.GetPlayerStateMachine().ChangeState((uint)Player_States.Idle);
                 player.m_Model.gameObject.GetComponent<Animator>().SetTrigger("Idle");
             }
-           else if (_prevPlayerState == (uint)PlayerStates.SPECIAL_ATTACK)
+           else if (_prevPlayerState == (uint)Player_States.SwordCombat)
             {
                 // Make the player to be in attack state
                 player.GetPlayerStateMachine().ChangeState(_prevPlayerState);
@@ -131,12 +131,12 @@ namespace Privador
         private void WakeUpPlayer()
         {
             Player player = GetComponent<Player>();
-            if (_prevPlayerState == (uint)PlayerStates.SHOOTING || _prevPlayerState == (uint)PlayerStates.AUTO_SHOOTING)
+            if (_prevPlayerState == (uint)Player_States.Idle || _prevPlayerState == (uint)Player_States.Shoot)
             {
                 // Make the player to be in idle state
                 player.m_Model.gameObject.GetComponent<Animator>().SetTrigger("Idle");
             }
-            else if (_prevPlayerState == (uint)PlayerStates.SPECIAL_ATTACK)
+            else if (_prevPlayerState == (uint)Player_States.SwordCombat)
             {
                 // Make the player to be in attack state
                 player.m_Model.gameObject.GetComponent<Animator>().SetTrigger("AttackIdle");

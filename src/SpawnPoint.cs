@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker only; LevelManager takes a wave's enemy spawn points from these under the active setup.
+/// </summary>
+public class SpawnPoint : MonoBehaviour
+{
+}
