@@ -23,6 +23,8 @@ namespace UnityEngine
         internal static bool inFrame;
 
         public static readonly List<string> OpenedURLs = new List<string>();
+        /// <summary>Every message logged through Debug since the last Reset, as "Type: message".</summary>
+        public static readonly List<string> Logged = new List<string>();
 
         public static void Reset()
         {
@@ -41,6 +43,7 @@ namespace UnityEngine
             sceneBuilders.Clear();
             resources.Clear();
             OpenedURLs.Clear();
+            Logged.Clear();
             PlayerPrefs.DeleteAll();
             Input.Clear();
             WWW.inFlight.Clear();

@@ -23,6 +23,7 @@ namespace UnityEngine
         internal static void Write(LogType type, string message, string stackTrace)
         {
             if (!Quiet) Console.WriteLine(type == LogType.Log ? message : "[" + type + "] " + message);
+            Engine.Logged.Add(type + ": " + message);
             Application.logCallback?.Invoke(message, stackTrace, type);
         }
     }
