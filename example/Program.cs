@@ -89,7 +89,7 @@ public static class Program
 		string sep = "";
 		foreach (EnemyAI e in UnityEngine.Object.FindObjectsOfType<EnemyAI>())
 		{
-			s.Append(sep + e.enemyType + (e.IsDead() ? "(dead)" : "") + " " + e.CurrentState);
+			s.Append(sep + e.enemyType + (e.IsDead() ? "(dead)" : "") + " " + e.currentState);
 			if (cam != null)
 			{
 				Vector3 p = cam.WorldToScreenPoint(e.transform.position + Vector3.up);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Cover slot: assigning an enemy marks it ASSIGNED, that enemy's capsule entering marks it
-/// OCCUPIED, and a dead holder reopens it.
+/// OCCUPIED, and a dead or destroyed holder reopens it.
 /// </summary>
 public class CoverPoint : MonoBehaviour
 {
@@ -48,7 +48,7 @@ public class CoverPoint : MonoBehaviour
 		{
 		case CurrentState.eCS_ASSIGNED:
 			{
-				if(AssignedTo && AssignedTo.IsDead())                   //previously assigned AI is dead, make the point OPEN 
+				if(!AssignedTo || AssignedTo.IsDead())                   //previously assigned AI is dead or gone, make the point OPEN 
 				{
 					m_CurrentState = CurrentState.eCS_OPEN;
 				}
@@ -65,6 +65,10 @@ public class CoverPoint : MonoBehaviour
 						_occupiedAI = null;
 						m_CurrentState = CurrentState.eCS_OPEN;
 					}
+				}
+				else
+				{
+					m_CurrentState = CurrentState.eCS_OPEN;
 				}
 			}
 			break;

@@ -78,11 +78,11 @@ namespace Privador
 				_playerSM.ProcessInput (data);
 			}
 
-            // BowScript is looked up on the first input and then cached. The states see the new
-            // target on their next UpdateState.
+            // BowScript is looked up on the first input, hidden or not (a duel hides the bow), and
+            // then cached. The states see the new target on their next UpdateState.
             if (_bowScript == null)
             {
-                _bowScript = transform.GetComponentInChildren<BowScript>();
+                _bowScript = transform.GetComponentsInChildren<BowScript>(true)[0];
             }
             _bowScript.SetTargetLoc(hitLoaction);
             m_clickedTargetLoc = hitLoaction;

@@ -97,8 +97,8 @@ namespace UnityEngine
                 {
                     if (!(c is Button || c is Image) || !c.enabled || !(c.transform is RectTransform rt)) continue;
                     Vector3 p = rt.position, s = rt.lossyScale;
-                    if (Math.Abs(t.position.x - p.x) <= Math.Abs(rt.sizeDelta.x * s.x) / 2 &&
-                        Math.Abs(t.position.y - p.y) <= Math.Abs(rt.sizeDelta.y * s.y) / 2) return true;
+                    if (Math.Abs(t.position.x - p.x) < Math.Abs(rt.sizeDelta.x * s.x) / 2 &&
+                        Math.Abs(t.position.y - p.y) < Math.Abs(rt.sizeDelta.y * s.y) / 2) return true;
                 }
             }
             return false;
@@ -182,7 +182,8 @@ namespace UnityEngine
         internal static void Keep(Object target)
         {
             var g = target as GameObject ?? (target as Component)?.go;
-            if (g) g.tf.root.go.kept = true;
+            // As in Unity, only a root object is kept; for a child it does nothing.
+            if (g && g.tf.par == null) g.kept = true;
         }
 
         // ---- life cycle ----

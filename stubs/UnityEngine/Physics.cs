@@ -15,9 +15,14 @@ namespace UnityEngine
         // Centre and half extents in local space.
         internal virtual void Local(out Vector3 centre, out Vector3 half) { centre = Vector3.zero; half = Vector3.zero; }
 
+        // The radius of a round collider (sphere, capsule), which does not grow its box when it turns.
+        internal virtual float Radius { get { return 0f; } }
+
         internal void MinMax(out Vector3 min, out Vector3 max)
         {
             Local(out var c, out var h);
+            float r = Radius;
+            h = new Vector3(h.x - r, h.y - r, h.z - r);
             min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
             max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
             for (int i = 0; i < 8; i++)
@@ -26,6 +31,10 @@ namespace UnityEngine
                 min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
                 max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
             }
+            var s = transform.lossyScale;
+            r *= Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            min = new Vector3(min.x - r, min.y - r, min.z - r);
+            max = new Vector3(max.x + r, max.y + r, max.z + r);
         }
 
         public Bounds bounds { get { MinMax(out var a, out var b); return new Bounds((a + b) * 0.5f, b - a); } }
@@ -43,6 +52,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         internal override void Local(out Vector3 c, out Vector3 h) { c = center; h = new Vector3(radius, radius, radius); }
+        internal override float Radius { get { return radius; } }
     }
 
     public class CapsuleCollider : Collider
@@ -51,6 +61,7 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         internal override void Local(out Vector3 c, out Vector3 h) { c = center; h = new Vector3(radius, Math.Max(radius, height / 2), radius); }
+        internal override float Radius { get { return radius; } }
     }
 
     public class CharacterController : Collider
@@ -59,6 +70,7 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         internal override void Local(out Vector3 c, out Vector3 h) { c = center; h = new Vector3(radius, Math.Max(radius, height / 2), radius); }
+        internal override float Radius { get { return radius; } }
 
         // Moves the transform; a downward move stops on top of a solid collider below (CollidedBelow).
         public CollisionFlags Move(Vector3 motion)
