@@ -20,6 +20,7 @@ public static class Program
 			if (args[i] == "--scene") scene = args[++i];
 			else if (args[i] == "--version-url") versionUrl = args[++i];
 		}
+		UnityEngine.Random.seed = 1;
 		Scenes.Register(versionUrl);
 		Application.LoadLevel(scene);
 		Engine.Step(FrameTime);
