@@ -81,7 +81,14 @@ public static class Scenes
 		return go.AddComponent<Button>();
 	}
 
-	static T Comp<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+	/// <summary>The camera the scripts find as Camera.main.</summary>
+	static GameObject MainCamera()
+	{
+		GameObject cam = Root("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		return cam;
+	}
 
 	static AudioClip Clip(string name, float length) { return AudioClip.Create(name, length); }
 
@@ -232,15 +239,15 @@ public static class Scenes
 		UI("Light", screen.transform);
 		UI("Wheel", screen.transform);
 		screen.AddComponent<LoadScene>();
-		Comp<Camera>(Root("Main Camera")).gameObject.tag = "MainCamera";
+		MainCamera();
 		ActivateRoots();
 	}
 
 	static void BuildMainMenu(string versionUrl)
 	{
-		Comp<Camera>(Root("Main Camera")).gameObject.tag = "MainCamera";
+		MainCamera();
 		Root("EventSystem").AddComponent<EventSystem>();
-		MenuClips(Root("AudioClipContainer").AddComponent<AudioClipContainer>());
+		Root("AudioClipContainer").AddComponent<AudioClipContainer>().MenuClick = Clip("MenuClick", 0.2f);
 		GameObject canvas = Root("Canvas", default(Vector3), true);
 
 		GameObject store = UI("StoreScreen", canvas.transform);
@@ -273,11 +280,6 @@ public static class Scenes
 		checker.m_NewVersionDisplayBox = box;
 		checker.VERSION_CONTROL_LINK = versionUrl;
 		ActivateRoots();
-	}
-
-	static void MenuClips(AudioClipContainer c)
-	{
-		c.MenuClick = Clip("MenuClick", 0.2f);
 	}
 
 	/// <summary>The battle: the player at cover point 0 and, ahead of each player cover point, an
@@ -402,9 +404,7 @@ public static class Scenes
 
 	static void BuildCamera()
 	{
-		GameObject cam = Root("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
+		GameObject cam = MainCamera();
 		GameObject fade = Node("FadePlane", cam.transform, new Vector3(0, 0, 0.5f), false);
 		fade.AddComponent<Renderer>();
 		GameObject red = Node("RedPlane", cam.transform, new Vector3(0, 0, 0.5f), false);
