@@ -87,8 +87,9 @@ public class AudioManager : SingleTon<AudioManager>
         audioSrc.minDistance = 5;
         audioSrc.Play();
 
-        // The child is destroyed after the clip length, and after that the name no longer matches.
-        Destroy(aud, clip.length);
+        // The child is destroyed once the clip has played at its pitch, and after that the name no
+        // longer matches.
+        Destroy(aud, clip.length / pitch);
         
         return audioSrc;
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 using MiniJSON;
@@ -88,9 +89,14 @@ public class BundleVersionChecker : MonoBehaviour
 
         Dictionary<string, object> deserializedJASONString = Json.Deserialize(response) as Dictionary<string, object>;
 
-        // This assumes the response is JSON holding a "build" object; a bad body or a missing key
-        // throws here and IsVersionCheckDone is never set.
-        Dictionary<string, object> buildVersionInfo = deserializedJASONString["build"] as Dictionary<string, object>;
+        // A body that is not JSON or holds no "build" object ends the check, as a failed download does.
+        Dictionary<string, object> buildVersionInfo = deserializedJASONString != null && deserializedJASONString.ContainsKey("build") ? deserializedJASONString["build"] as Dictionary<string, object> : null;
+        if (buildVersionInfo == null)
+        {
+            Debug.Log("Version Info has no build object!");
+            IsVersionCheckDone = true;
+            yield break;
+        }
 
         Dictionary<string, object> platformSpecificVersionInfo = new Dictionary<string, object>();
 
@@ -136,12 +142,12 @@ public class BundleVersionChecker : MonoBehaviour
         {
             if (platformSpecificVersionInfo.ContainsKey("curVersion"))
             {
-                _serverCurrentVersion = Convert.ToSingle(platformSpecificVersionInfo["curVersion"]);
+                _serverCurrentVersion = Convert.ToSingle(platformSpecificVersionInfo["curVersion"], CultureInfo.InvariantCulture);
             }
 
             if (platformSpecificVersionInfo.ContainsKey("forceUpdateVersion"))
             {
-                _serverForceUpdateVersion = Convert.ToSingle(platformSpecificVersionInfo["forceUpdateVersion"]);
+                _serverForceUpdateVersion = Convert.ToSingle(platformSpecificVersionInfo["forceUpdateVersion"], CultureInfo.InvariantCulture);
             }
 
             if (platformSpecificVersionInfo.ContainsKey("blockedVersions"))
@@ -164,17 +170,17 @@ public class BundleVersionChecker : MonoBehaviour
         {
             if (ServerCurrentVersion != null)
             {
-                // Versions are compared as floats, so "2.0" and "2" are equal, and a value like
-                // "2.10" would count as lower than "2.9".
-                float appVersion = Convert.ToSingle(CurrentBundleVersion.version);
+                // Versions are read with a dot whatever the device's locale and compared as floats,
+                // so "2.0" and "2" are equal, and a value like "2.10" would count as lower than "2.9".
+                float appVersion = Convert.ToSingle(CurrentBundleVersion.version, CultureInfo.InvariantCulture);
                 Debug.Log(appVersion.ToString());
 
-                // blockedVersions is a comma list such as "1.5,1.6"; an entry that is not a number
-                // throws here.
-                string[] blockedVersions = BlockedVersions != null ? BlockedVersions.Split(',') : new string[0];
+                // blockedVersions is a comma list such as "1.5,1.6", empty when none is blocked; an
+                // entry that is not a number throws here.
+                string[] blockedVersions = BlockedVersions != null ? BlockedVersions.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
                 foreach (string blockedVersion in blockedVersions)
                 {
-                    if (Convert.ToSingle(blockedVersion) == appVersion)
+                    if (Convert.ToSingle(blockedVersion, CultureInfo.InvariantCulture) == appVersion)
                     {
                         // A blocked version wins over every other rule and returns early, so
                         // IsVersionCheckDone stays false.

@@ -36,7 +36,7 @@ public class CameraShake : MonoBehaviour
 		
 		while ( t <= 1.0f )
 		{
-			IsShaking = false;
+			IsShaking = true;
 			t += Time.deltaTime * rate;
 			// The constant 0.2 on z pushes each offset slightly along world z as well as randomly.
 			transform.position = originalPos + ( Random.insideUnitSphere + new Vector3(0,0,0.2f) ) * shakeIntensity;

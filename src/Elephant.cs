@@ -40,9 +40,8 @@ public class Elephant : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-		// Damage is given whenever either check passes, so an object tagged Enemy that lacks
-		// EnemyAI would throw.
-		if(other.tag.Contains("Enemy") || other.collider.GetComponent<EnemyAI>() != null)
+		// Damage is given to an object tagged Enemy that has an EnemyAI.
+		if(other.tag.Contains("Enemy") && other.collider.GetComponent<EnemyAI>() != null)
 		{
 			other.collider.GetComponent<EnemyAI>().DoDamage(1000);
 		}

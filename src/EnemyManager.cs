@@ -95,7 +95,8 @@ public class EnemyManager : SingleTon<EnemyManager>
             if (v != null)
             {
                 diffVec = v.transform.position - v.player.transform.position;
-                return true;
+                if (diffVec.magnitude <= v.combatProps.comabtAreaRange)
+                    return true;
             }
         }
 

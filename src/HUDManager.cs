@@ -37,10 +37,10 @@ using Privador;
 
         int _totalCoins;
         /// <summary>
-        /// Starts at 1 so the blood overlay fades in Update from full opacity; EnableBloodScreen
-        /// resets it to restart the fade.
+        /// Starts at 0 so the blood overlay stays hidden; EnableBloodScreen sets it to 1 to start
+        /// the fade from full opacity.
         /// </summary>
-        float _bloodScreenAlphaVal = 1.0f;
+        float _bloodScreenAlphaVal = 0.0f;
         public GameObject   _storeCoins;
         int storeScreenCoins;
 		
@@ -101,8 +101,7 @@ using Privador;
             _waveNo = GlobalHelper.FindChildGameObject(transform, "WaveNo", true).GetComponent<Text>();
 
             _bloodScreenEffect = GlobalHelper.FindChildGameObject(transform, "BloodScreenEffect", true).GetComponent<Image>();
-            // Alpha is forced to 0 here, but Update raises it back to 1 on the next frame while
-            // _bloodScreenAlphaVal is still 1.
+            // Alpha is set to 0 here, so the overlay starts hidden.
             _bloodScreenEffect.color = new Color(_bloodScreenEffect.color.r, _bloodScreenEffect.color.g, _bloodScreenEffect.color.b, 0.0f);
             if (_noOfKills != null)
             {
@@ -176,12 +175,11 @@ using Privador;
             }
  
 
-            // At 2 per second, full alpha fades out in about 0.5 s. The last step can leave a
-            // small positive alpha, or stop at up to 0 without going negative.
+            // At 2 per second, full alpha fades out in about 0.5 s; the last step sets it to 0.
             if (_bloodScreenAlphaVal > 0)
             {
-                _bloodScreenEffect.color = new Color(_bloodScreenEffect.color.r, _bloodScreenEffect.color.g, _bloodScreenEffect.color.b, _bloodScreenAlphaVal);
                 _bloodScreenAlphaVal -= Time.deltaTime * 2;
+                _bloodScreenEffect.color = new Color(_bloodScreenEffect.color.r, _bloodScreenEffect.color.g, _bloodScreenEffect.color.b, Mathf.Max(_bloodScreenAlphaVal, 0f));
             }
 
             // While the revive popup flag is set, the saved total is re-read and written back
@@ -264,8 +262,7 @@ using Privador;
                         }
                         else
                         {
-                            // Unlike the cannon case, there is no null check on the player here.
-                            PowerUpManager pm = GameManager.Instance.GetPlayer().GetComponent<PowerUpManager>();
+                            PowerUpManager pm = GameManager.Instance.GetPlayer() != null ? GameManager.Instance.GetPlayer().GetComponent<PowerUpManager>() : null;
                             // A shield is not spent while one is already active.
                             if (pm != null && !pm.IsShieldActive) 
                             {

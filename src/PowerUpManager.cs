@@ -93,10 +93,12 @@ public class PowerUpManager : MonoBehaviour
             numberOfProjectiles = 1;
         }
 
-        // An empty list is only logged. The loop then runs no times when active points are empty,
-        // but the single fallback shot would still index an empty list.
+        // With no target points nothing is fired.
         if (targetPoints.Count == 0)
+        {
             Debug.LogError("No target points to shoot Cannon");
+            yield break;
+        }
 
         int targetPointindex = 0;
         for (int i = 0; i < numberOfProjectiles; i++)

@@ -36,6 +36,10 @@ public class StoreScreen : UIScreen
 			_instance = this;
 			DontDestroyOnLoad(_instance);
 		}
+		else if (_instance != this)
+		{
+			Destroy(gameObject);
+		}
 		Debug.Log("awake");
 	}
 	

@@ -28,6 +28,10 @@ using Privador;
                 _instance = this;
                 DontDestroyOnLoad(_instance);
             }
+            else if (_instance != this)
+            {
+                Destroy(gameObject);
+            }
         }
 
         /// <summary>

@@ -63,9 +63,12 @@ public class CameraMgr : MonoBehaviour
             if (_player == null)
             {
                 _player = GameManager.Instance.GetPlayer();
-                transform.rotation = Quaternion.Euler(_player.transform.rotation.eulerAngles + m_OrientationOffset);
-                _initialPlayerRot = _player.transform.rotation.eulerAngles;
-                transform.position = _player.transform.position + m_FollowOffset;
+                if (_player != null)
+                {
+                    transform.rotation = Quaternion.Euler(_player.transform.rotation.eulerAngles + m_OrientationOffset);
+                    _initialPlayerRot = _player.transform.rotation.eulerAngles;
+                    transform.position = _player.transform.position + m_FollowOffset;
+                }
             }
             else
             {

@@ -80,11 +80,12 @@ namespace Privador
                     else
                     {
                         // Animation 3 marks the fatal hit. The state before it is saved so Revive
-                        // can return to it.
+                        // can return to it; hits after death keep it.
                         player.GetHitAnimNum = 3;
 
                         // Change player to getting hit state
-                        _prevPlayerState = player.GetPlayerStateMachine().CurrentState.StateID;
+                        if (Health + val > 0)
+                            _prevPlayerState = player.GetPlayerStateMachine().CurrentState.StateID;
                         player.GetPlayerStateMachine().ChangeState((uint)Player_States.GetHit);
                     }
                 }

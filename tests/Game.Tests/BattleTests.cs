@@ -75,6 +75,7 @@ public class BattleTests : Play
 		Assert.True(banner.gameObject.activeSelf);
 		Assert.Equal("Wave 1", banner.text);
 		WaitUntil(() => Enemies().Any(e => e.currentState == AIStates.Chase), 2, "an archer running");
+		Assert.False(EnemyManager.Instance.IsAnyAIInCombatArea());
 		WaitUntil(() => Enemies().Count(e => e.currentState == AIStates.Crouch) == 2, 10, "two archers crouching");
 		Assert.False(banner.gameObject.activeSelf);
 		List<CoverPoint> covers = Enemies().Select(e => e.assosiatedCoverPoint).Distinct().ToList();
@@ -86,6 +87,7 @@ public class BattleTests : Play
 			Assert.Equal(CoverPoint.CurrentState.eCS_OCCUPIED, e.assosiatedCoverPoint.m_CurrentState);
 		}
 		WaitUntil(() => Enemies().Any(e => e.currentState == AIStates.Combat), 5, "an archer standing");
+		Assert.True(EnemyManager.Instance.IsAnyAIInCombatArea());
 		WaitUntil(() => Health().Health < 100, 4, "its arrow");
 		ClearWave();
 		Assert.Equal(new[] { 6, 0 }, new[] { Seen(AITypes.Archer), Seen(AITypes.ArmoredArcher) });

@@ -236,6 +236,11 @@ public class PowerUpTests : Play
 		Assert.Equal(GameManager.GameState.InGame, State());
 		Wait(0.5f);
 		Assert.NotEqual(at, Enemies()[0].transform.position);
+
+		GameObject second = new GameObject("SecondStore");
+		second.AddComponent<InGameStore>();
+		Engine.Step(Program.FrameTime);
+		Assert.True(second == null, "one store is kept");
 	}
 
 	[Fact]

@@ -76,7 +76,11 @@ public class ScreenTests : Play, System.IDisposable
 		Assert.False(box.activeSelf);
 		Assert.True(BundleVersionChecker.IsVersionCheckDone);
 
-		Launch(Versions(1, "2.5", "1.0", "1.5"));
+		// On a device whose locale writes 2,5 the versions are still read with a dot.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { Assert.True(Launch(Versions(1, "2.5", "1.0", "1.5")).activeSelf); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(2, PlayerPrefs.GetInt("NoOfTimesGameLaunched"));
 	}
 
@@ -102,7 +106,7 @@ public class ScreenTests : Play, System.IDisposable
 	public void NothingShowsAndTheCheckIsDoneWhenCurrentOffOnServerFailingOrMissing()
 	{
 		foreach (GameObject box in new[] { Launch(Versions(1, "2.0", "1.0", "1.5")), Launch(Versions(0, "3", "2.5", "2.0")),
-			Launch(Versions(1, "3", "2.5", "1.5"), 404), Launch(null) })
+			Launch(Versions(1, "3", "2.5", "1.5"), 404), Launch(null), Launch(Versions(1, "2.0", "1.0", "")), Launch("not json"), Launch("{\"other\":1}") })
 		{
 			Assert.True(BundleVersionChecker.IsVersionCheckDone);
 			Assert.False(box.activeSelf);
@@ -246,6 +250,25 @@ public class ScreenTests : Play, System.IDisposable
 		Wait(1);
 		Die();
 		Assert.False(Shown("Respawn"));
+	}
+
+	[Fact]
+	public void AHitAfterDeathInADuelLeavesTheDuelForTheRevive()
+	{
+		PlayerPrefs.SetInt(Prefs.totalCoins, 60);
+		Start();
+		Wait(3);
+		Tap(Enemies()[0]);
+		Wait(1);
+		Do("key R");
+		WaitUntil(() => (Player_States)Player().GetCurrentState() == Player_States.SwordCombat, 3, "the duel");
+		Die();
+		GameObject arrow = ((GameObject)Resources.Load("AI/Archer")).GetComponent<EnemyAI>().combatProps.bulletPrefab;
+		Object.Instantiate(arrow, Player().transform.position + Vector3.up, Quaternion.identity);
+		Wait(0.1f);
+		Click("Respawn");
+		Click("ReviveByCoins");
+		Assert.Equal(Player_States.SwordCombat, (Player_States)Player().GetCurrentState());
 	}
 
 	[Fact]
