@@ -45,15 +45,21 @@ public class ScreenTests : Play, System.IDisposable
 
 	static float Angle(float a) { return (a % 360 + 540) % 360 - 180; }
 
-	/// <summary>The enemies' arrows (DamageMaker) strike the player's chest until health is gone; then the
-	/// death clip ends in the game over screen.</summary>
+	/// <summary>An enemy's arrow (DamageMaker) at the player's chest; it strikes on the next frame.</summary>
+	static void Arrow()
+	{
+		GameObject arrow = ((GameObject)Resources.Load("AI/Archer")).GetComponent<EnemyAI>().combatProps.bulletPrefab;
+		Object.Instantiate(arrow, Player().transform.position + Vector3.up, Quaternion.identity);
+	}
+
+	/// <summary>The enemies' arrows strike the player's chest until health is gone; then the death clip
+	/// ends in the game over screen.</summary>
 	static void Die()
 	{
 		PlayerHealth health = Player().GetComponent<PlayerHealth>();
-		GameObject arrow = ((GameObject)Resources.Load("AI/Archer")).GetComponent<EnemyAI>().combatProps.bulletPrefab;
 		WaitUntil(() =>
 		{
-			if (!health.IsDead()) Object.Instantiate(arrow, health.transform.position + Vector3.up, Quaternion.identity);
+			if (!health.IsDead()) Arrow();
 			return health.IsDead();
 		}, 5, "the player's death");
 		WaitUntil(() => Shown("GameOver"), 3, "the game over screen");
@@ -263,8 +269,7 @@ public class ScreenTests : Play, System.IDisposable
 		Do("key R");
 		WaitUntil(() => (Player_States)Player().GetCurrentState() == Player_States.SwordCombat, 3, "the duel");
 		Die();
-		GameObject arrow = ((GameObject)Resources.Load("AI/Archer")).GetComponent<EnemyAI>().combatProps.bulletPrefab;
-		Object.Instantiate(arrow, Player().transform.position + Vector3.up, Quaternion.identity);
+		Arrow();
 		Wait(0.1f);
 		Click("Respawn");
 		Click("ReviveByCoins");
