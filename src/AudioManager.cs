@@ -38,34 +38,34 @@ public class AudioManager : SingleTon<AudioManager>
         }
     }
     
-    public AudioSource Play (AudioClip clip, Transform emitor) 
+    public AudioSource Play (AudioClip clip, Transform emitter) 
     {
-        return Play (clip, emitor, 1.0f, 1.0f, false);
+        return Play (clip, emitter, 1.0f, 1.0f, false);
     }
     
-    public AudioSource Play (AudioClip clip, Transform emitor, float vol) 
+    public AudioSource Play (AudioClip clip, Transform emitter, float vol) 
     {
-        return Play (clip, emitor, vol, 1.0f, false);
+        return Play (clip, emitter, vol, 1.0f, false);
     }
     
-    public AudioSource Play (AudioClip clip, Transform emitor, bool allowMultiple) 
+    public AudioSource Play (AudioClip clip, Transform emitter, bool allowMultiple) 
     {
-        return Play (clip, emitor, 1.0f, 1.0f, allowMultiple);
+        return Play (clip, emitter, 1.0f, 1.0f, allowMultiple);
     }
 
     /// <summary>
     /// Each one-shot clip plays on its own child object named "Audio" plus the clip name. Repeats
     /// and IsClipPlaying find it by that name.
     /// </summary>
-    public AudioSource Play (AudioClip clip, Transform emitor, float vol, float pitch, bool allowMultiple)
+    public AudioSource Play (AudioClip clip, Transform emitter, float vol, float pitch, bool allowMultiple)
     {
         if(clip == null)
         {
-            Debug.LogWarning("Audio Clip is empty but trying to call Play fun from " + emitor.name, emitor);
+            Debug.LogWarning("Audio Clip is empty but trying to call Play fun from " + emitter.name, emitter);
             return null;
         }
 
-        Transform source = emitor.FindChild ("Audio" + clip.name);
+        Transform source = emitter.FindChild ("Audio" + clip.name);
         // A child with that name is still alive, so its mute is refreshed. Unless allowMultiple is
         // set, no second copy starts and null is returned.
         if(source != null)
@@ -76,8 +76,8 @@ public class AudioManager : SingleTon<AudioManager>
         } 
         
         GameObject aud = new GameObject("Audio" + clip.name);
-        aud.transform.position = emitor.transform.position;
-        aud.transform.parent = emitor;
+        aud.transform.position = emitter.transform.position;
+        aud.transform.parent = emitter;
 
         AudioSource audioSrc = GlobalHelper.GetOrAddComponent<AudioSource>(aud.transform);
         audioSrc.mute = MuteSFX;
@@ -106,11 +106,11 @@ public class AudioManager : SingleTon<AudioManager>
         return false;
     }
 	
-	public AudioSource PlayContinuously (AudioClip clip, Transform emitor) 
+	public AudioSource PlayContinuously (AudioClip clip, Transform emitter) 
 	{
 		// This uses the emitter's own AudioSource, not a child. If it is already playing, only
 		// mute is refreshed and the clip is not swapped.
-		AudioSource audioSrc = GlobalHelper.GetOrAddComponent<AudioSource>(emitor);
+		AudioSource audioSrc = GlobalHelper.GetOrAddComponent<AudioSource>(emitter);
 		
 		if (audioSrc.isPlaying)
 		{

@@ -87,10 +87,10 @@ public class BundleVersionChecker : MonoBehaviour
 
         string response = www.text;
 
-        Dictionary<string, object> deserializedJASONString = Json.Deserialize(response) as Dictionary<string, object>;
+        Dictionary<string, object> deserializedJson = Json.Deserialize(response) as Dictionary<string, object>;
 
         // A body that is not JSON or holds no "build" object ends the check, as a failed download does.
-        Dictionary<string, object> buildVersionInfo = deserializedJASONString != null && deserializedJASONString.ContainsKey("build") ? deserializedJASONString["build"] as Dictionary<string, object> : null;
+        Dictionary<string, object> buildVersionInfo = deserializedJson != null && deserializedJson.ContainsKey("build") ? deserializedJson["build"] as Dictionary<string, object> : null;
         if (buildVersionInfo == null)
         {
             Debug.Log("Version Info has no build object!");
@@ -190,7 +190,7 @@ public class BundleVersionChecker : MonoBehaviour
                         if (!_justOnce)
                         {
                             Debug.Log("This version is blocked");
-                            StartCoroutine("AnimatieNewVersioInfo", m_NewVersionDisplayBox);
+                            StartCoroutine("AnimateNewVersionInfo", m_NewVersionDisplayBox);
                             _justOnce = true;
                         }
                         return;
@@ -202,7 +202,7 @@ public class BundleVersionChecker : MonoBehaviour
                     _newVersionInfo.updateMsgType = NewVersionInfo.UpdateMsgType.ForceUpdate;
                     if (!_justOnce)
                     {
-                        StartCoroutine("AnimatieNewVersioInfo", m_NewVersionDisplayBox);
+                        StartCoroutine("AnimateNewVersionInfo", m_NewVersionDisplayBox);
                         _justOnce = true;
                     }
                 }
@@ -211,7 +211,7 @@ public class BundleVersionChecker : MonoBehaviour
                     _newVersionInfo.updateMsgType = NewVersionInfo.UpdateMsgType.UpdateInfo;
                     if (!_justOnce)
                     {
-                        StartCoroutine("AnimatieNewVersioInfo", m_NewVersionDisplayBox);
+                        StartCoroutine("AnimateNewVersionInfo", m_NewVersionDisplayBox);
                         _justOnce = true;
                     }
                 }
@@ -223,7 +223,7 @@ public class BundleVersionChecker : MonoBehaviour
         }
     }
 
-    private IEnumerator AnimatieNewVersioInfo(GameObject dispObj)
+    private IEnumerator AnimateNewVersionInfo(GameObject dispObj)
     {
         dispObj.SetActive(true);
 

@@ -242,14 +242,14 @@ public class EnemyAI : MonoBehaviour
     /// Previous state recorded by the state machine; GetHit returns here once the hit reaction
     /// finishes.
     /// </summary>
-    public AIStates PrevisousState
+    public AIStates PreviousState
     {
         get { return (AIStates)_aiStateMachine.PreviousState; }
     }
 
     public void GoToPreviousState()
     {
-        GoToState(PrevisousState);
+        GoToState(PreviousState);
     }
 
     public int GetCurrentAnimState()

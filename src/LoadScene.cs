@@ -42,8 +42,8 @@ public class LoadScene : MonoBehaviour
 
     IEnumerator LoadLevel()
     {
-        AsyncOperation asyncc = Application.LoadLevelAsync(_LevelName[m_SceneToLoad]);
-        yield return asyncc;
-        Debug.Log("Asyncc progress " + asyncc.progress);
+        AsyncOperation asyncOperation = Application.LoadLevelAsync(_LevelName[m_SceneToLoad]);
+        yield return asyncOperation;
+        Debug.Log("Asyncc progress " + asyncOperation.progress);
     }
 }

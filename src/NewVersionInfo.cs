@@ -22,7 +22,7 @@ public class NewVersionInfo : MonoBehaviour
     public const string ANDROID_STORE_LINK = "https://play.google.com/store/apps/details?id=com.example.game";
     public const string IOS_STORE_LINK = "https://itunes.apple.com/us/app/example-game/id000000000?ls=1&mt=8";
     public const string WINDOWS_PHONE_STORE_LINK = @"http:\\www.google.com";
-    public const string WONDOWS_METRO_STORE_LINK = @"http:\\www.google.com";
+    public const string WINDOWS_METRO_STORE_LINK = @"http:\\www.google.com";
 
     private GameObject _clickedObj;
 
@@ -91,7 +91,7 @@ public class NewVersionInfo : MonoBehaviour
 
             case RuntimePlatform.MetroPlayerX86:
             case RuntimePlatform.MetroPlayerX64:
-                Application.OpenURL(WONDOWS_METRO_STORE_LINK);
+                Application.OpenURL(WINDOWS_METRO_STORE_LINK);
                 break;
         }
     }

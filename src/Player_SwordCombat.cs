@@ -233,7 +233,7 @@ public class Player_SwordCombat : FSMState
 				{
 					if(tButton.name.Contains("QTButton"))
 					{
-						tButton.GetComponent<QTButton>().DestoryButton();
+						tButton.GetComponent<QTButton>().DestroyButton();
 					}
 				}
 				

@@ -69,7 +69,7 @@ public class QTButton : MonoBehaviour {
 		
 	}
 	
-	public void DestoryButton()
+	public void DestroyButton()
 	{
 		Destroy(gameObject);
 	}

@@ -64,14 +64,14 @@ public class RainOfArrows : SingleTon<RainOfArrows>
 		_tsROAStarter = 0;
 		_roaInstance.SetActive(true);
 		
-		float timeDelaySinceROAActiviated = 0.5f;
+		float timeDelaySinceROAActivated = 0.5f;
 		
 		// Enemies die one by one 0.5 seconds apart, starting half a second in, e.g. the third dies
 		// at 1.5 seconds.
 		foreach(EnemyAI eAI in SingleTon<EnemyManager>.Instance.m_TotalAIs)
 		{
-			StartCoroutine(KillAI(timeDelaySinceROAActiviated,eAI));
-			timeDelaySinceROAActiviated += 0.5f;
+			StartCoroutine(KillAI(timeDelaySinceROAActivated,eAI));
+			timeDelaySinceROAActivated += 0.5f;
 		}
 		
 	}

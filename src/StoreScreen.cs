@@ -88,7 +88,7 @@ public class StoreScreen : UIScreen
 					_arrowNo.text = string.Empty;
 					_brigadeNo.text = string.Empty;
 				} else {
-					ToUtilites ();
+					ToUtilities ();
 					_cannonNo.text = SingleTon<SaveManager>.Instance.GetInt ("CannonCount").ToString ();
 					_shieldNo.text = SingleTon<SaveManager>.Instance.GetInt ("ShieldCount").ToString ();
 					_arrowNo.text = SingleTon<SaveManager>.Instance.GetInt ("ArrowsCount").ToString ();
@@ -255,7 +255,7 @@ public class StoreScreen : UIScreen
 		transform.FindChild ("BG/BrigadeBg/Brigade/50Coins").GetComponent<Text> ().text = "$4.99";
 	}
 	
-	public void ToUtilites() {
+	public void ToUtilities() {
 		_isDetailsSet = true;
 		_buttonText = "Store";
 		transform.FindChild ("BG/Coins/Text").GetComponent<Text>().text = _buttonText;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class SwordAI_Model : MonoBehaviour {
 
 	private Vector3 _toPos = Vector3.zero;
-	private bool _fallAinmStarted = false;
+	private bool _fallAnimStarted = false;
 	public Transform m_Sword;
 
 	// Use this for initialization
@@ -15,7 +15,7 @@ public class SwordAI_Model : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		if(_fallAinmStarted)
+		if(_fallAnimStarted)
 			transform.parent.position = Vector3.Lerp(transform.parent.position, _toPos, Time.deltaTime * 2f);
 
 		if(_translate)

@@ -18,7 +18,7 @@ public class Waves : MonoBehaviour {
 	
 	
 	private Vector3 upMotion;
-	private Vector3 orginalPos;
+	private Vector3 originalPos;
 	private Texture waterMat;
 	public bool offsetX, offsetY;
 	
@@ -31,7 +31,7 @@ public class Waves : MonoBehaviour {
 		size = verts.Length;
 		uvs = new Vector2[size];
 		
-		orginalPos = transform.position;
+		originalPos = transform.position;
 		
 	}
 

@@ -71,7 +71,7 @@ namespace Privador
 			RevivedUsingCoins = false;
         }
 
-		public void ProcessInput (InputData data, Vector3 hitLoaction)
+		public void ProcessInput (InputData data, Vector3 hitLocation)
 		{
 			if (_playerSM != null)
 			{
@@ -84,8 +84,8 @@ namespace Privador
             {
                 _bowScript = transform.GetComponentsInChildren<BowScript>(true)[0];
             }
-            _bowScript.SetTargetLoc(hitLoaction);
-            m_clickedTargetLoc = hitLoaction;
+            _bowScript.SetTargetLoc(hitLocation);
+            m_clickedTargetLoc = hitLocation;
 		}
 		
 		void Update()

@@ -24,12 +24,12 @@ namespace Privador.AI
 		/// Expects a world-space move vector; longer vectors are clamped to unit length so the
 		/// forward amount stays within -1..1 before scaling.
 		/// </summary>
-		public void Move(Vector3 move, float speedMultipler)
+		public void Move(Vector3 move, float speedMultiplier)
 		{
 			if(move.magnitude > 1f)                             //if move's magnitude is greater than 1,we normalize the vector
 				move.Normalize();
 
-			CalcMovement(move, speedMultipler);
+			CalcMovement(move, speedMultiplier);
 			ApplyExtraTurnRotation();
 			UpdateAnimator();
 		}

@@ -55,7 +55,7 @@ namespace Privador.AI
             {
                 // The death variant depends on whether the enemy was crouching: 2 if so, 1
                 // otherwise.
-                if (_ai.PrevisousState == AIStates.Crouch)
+                if (_ai.PreviousState == AIStates.Crouch)
                 {
                     _ai.animator.SetFloat(_ai.animParams.deathTypeFloat, 2);
                 }
@@ -66,7 +66,7 @@ namespace Privador.AI
             }
             else
             {
-                if(_ai.PrevisousState == AIStates.Crouch)
+                if(_ai.PreviousState == AIStates.Crouch)
                 {
                     _ai.animator.SetFloat(_ai.animParams.getHitFloat, 2);
                 }
