@@ -102,10 +102,10 @@ public class EnemyAISword : MonoBehaviour
         return (_collisionFlags & CollisionFlags.CollidedBelow) != 0;
     }
 
-    // Player State Machine
+    // Enemy State Machine
     //////////////////////
 
-    public StateMachine GetPlayerStateMachine() { return _enemySM; }
+    public StateMachine GetEnemyStateMachine() { return _enemySM; }
 
     public SwordAI_States GetCurrentState()
     {

@@ -18,7 +18,7 @@ public enum SwordAI_States
 public class SwordAI_FindPlayer : FSMState
 {
     GameObject _owner;
-    private bool _notLookingAtPlayer;
+    private bool _turnedToPlayer;
 
     public SwordAI_FindPlayer(SwordAI_States stateIdEnum, GameObject owner)
     {
@@ -32,24 +32,24 @@ public class SwordAI_FindPlayer : FSMState
     }
     public override void UpdateState()
     {
-        if (!_notLookingAtPlayer)
+        if (!_turnedToPlayer)
         {
             GameObject player = GameManager.Instance.GetPlayer();
 
             // This turns only around y, keeping x and z tilt; it assumes the player exists and is
             // not at the same spot.
-            Vector3 norDir = player.transform.position - _owner.transform.position;
+            Vector3 toPlayer = player.transform.position - _owner.transform.position;
 
-            Quaternion toRot = Quaternion.LookRotation(norDir);
+            Quaternion toRot = Quaternion.LookRotation(toPlayer);
 
             _owner.transform.rotation = Quaternion.Euler(_owner.transform.rotation.eulerAngles.x, toRot.eulerAngles.y, 
                                         _owner.transform.rotation.eulerAngles.z);
 
-            _owner.GetComponent<EnemyAISword>().GetPlayerStateMachine().ChangeState((uint)SwordAI_States.RunToPlayer);
+            _owner.GetComponent<EnemyAISword>().GetEnemyStateMachine().ChangeState((uint)SwordAI_States.RunToPlayer);
 
             // The flag makes the turn and the switch to RunToPlayer happen only once for this
             // state object.
-            _notLookingAtPlayer = true;
+            _turnedToPlayer = true;
         }
     }
     public override void DoBeforeLeaving()
@@ -108,7 +108,7 @@ public class SwordAI_RunToPlayer : FSMState
         if (dist < 0.2f)
         {
             _owner.transform.position = _toPos;
-            _owner.GetComponent<EnemyAISword>().GetPlayerStateMachine().ChangeState((uint)SwordAI_States.Combat);
+            _owner.GetComponent<EnemyAISword>().GetEnemyStateMachine().ChangeState((uint)SwordAI_States.Combat);
         }
 
     }

@@ -92,7 +92,7 @@ public class Player_SwordCombat : FSMState
 			{
 				// Attacks only start once the enemy's own machine has reached its combat state;
 				// until then this step just waits, re-searching the tag if the enemy is missing.
-				if(_swordEnemyAI.GetComponent<EnemyAISword>().GetPlayerStateMachine().StateID == (uint)SwordAI_States.Combat)
+				if(_swordEnemyAI.GetComponent<EnemyAISword>().GetEnemyStateMachine().StateID == (uint)SwordAI_States.Combat)
 				{
 					_owner.GetComponent<Player>().m_Model.GetComponent<Player_Model>().m_HandSword.GetComponent<TrailRenderer>().enabled = false;
 					_swordEnemyAI.GetComponent<EnemyAISword>().m_Model.GetComponent<SwordAI_Model>().m_Sword.GetComponent<TrailRenderer>().enabled = false;
@@ -163,7 +163,7 @@ public class Player_SwordCombat : FSMState
 				_swordEnemyAI.GetComponent<EnemyAISword>().m_Model.GetComponent<SwordAI_Model>().StopTranslation();
 				
 				_owner.GetComponent<Player>().m_Model.GetComponent<Animator>().speed = 1.0f;
-				_swordEnemyAI.GetComponent<EnemyAISword>().GetPlayerStateMachine().ChangeState((uint)SwordAI_States.Death);
+				_swordEnemyAI.GetComponent<EnemyAISword>().GetEnemyStateMachine().ChangeState((uint)SwordAI_States.Death);
 				_owner.GetComponent<Player>().m_Model.GetComponent<Player_Model>().m_HandSword.GetComponent<TrailRenderer>().enabled = true;
 				_xPosDict.Clear();
 				_yPosDict.Clear();
@@ -283,10 +283,10 @@ public class Player_SwordCombat : FSMState
 			
 			for(int i = 0; i < _xPosDict.Count; i++)
 			{
-				Vector2 property = new Vector2(_xPosDict[i],_yPosDict[i]);
-				Vector2 newProperty = new Vector2(xPos,yPos);
+				Vector2 placedPos = new Vector2(_xPosDict[i],_yPosDict[i]);
+				Vector2 newPos = new Vector2(xPos,yPos);
 				
-				float dist = Vector2.Distance(property,newProperty);
+				float dist = Vector2.Distance(placedPos,newPos);
 				
 				if(dist < 100.0f)
 				{

@@ -37,7 +37,7 @@ public class SwordAI_Model : MonoBehaviour {
 	}
 	void StartTranslation2()
 	{
-		if(transform.parent.gameObject.GetComponent<EnemyAISword>().GetPlayerStateMachine().StateID == (uint)SwordAI_States.Combat)
+		if(transform.parent.gameObject.GetComponent<EnemyAISword>().GetEnemyStateMachine().StateID == (uint)SwordAI_States.Combat)
 			_translate = true;
 	}
 	public void StopTranslation()

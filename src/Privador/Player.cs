@@ -170,8 +170,8 @@ namespace Privador
 			GameObject[] coverPoints = GameObject.FindGameObjectsWithTag(Tags.PlayerCoverPts);
 			foreach (GameObject coverPt in coverPoints)
 			{
-				float fwdDelta = Vector3.Distance(transform.position, coverPt.transform.position);
-				if (fwdDelta < 0.5f)
+				float distance = Vector3.Distance(transform.position, coverPt.transform.position);
+				if (distance < 0.5f)
 				{
 					CurrCoverPt = coverPt.transform;
 				}
