@@ -129,9 +129,9 @@ using Privador;
 			// The four counts are re-read from SaveManager every frame, so the labels follow the
 			// saved values whatever changed them.
 			_cannonText.text = SingleTon<SaveManager>.Instance.GetInt("CannonCount").ToString();
-            _shieldText.GetComponent<Text>().text = SingleTon<SaveManager>.Instance.GetInt("ShieldCount").ToString();
-            _arrowsText.GetComponent<Text>().text = SingleTon<SaveManager>.Instance.GetInt("ArrowsCount").ToString();
-            _brigadeText.GetComponent<Text>().text = SingleTon<SaveManager>.Instance.GetInt("brigadeCount").ToString();
+            _shieldText.text = SingleTon<SaveManager>.Instance.GetInt("ShieldCount").ToString();
+            _arrowsText.text = SingleTon<SaveManager>.Instance.GetInt("ArrowsCount").ToString();
+            _brigadeText.text = SingleTon<SaveManager>.Instance.GetInt("brigadeCount").ToString();
             
             
             
@@ -153,25 +153,25 @@ using Privador;
             if (_cannonBallBought)
             {
                 _noOfCoins.text  = SingleTon<SaveManager>.Instance.GetInt("TotalCoins").ToString();
-                _cannonText.GetComponent<Text>().text = SingleTon<SaveManager>.Instance.GetInt("CannonCount").ToString();
+                _cannonText.text = SingleTon<SaveManager>.Instance.GetInt("CannonCount").ToString();
 				
 			}
             if (_shieldBought)
             {
                 Debug.Log("SAv" + SingleTon<SaveManager>.Instance.GetInt("ShieldCount"));
                 _noOfCoins.text = SingleTon<SaveManager>.Instance.GetInt("TotalCoins").ToString();
-                _shieldText.GetComponent<Text>().text =SingleTon<SaveManager>.Instance.GetInt("ShieldCount").ToString();
+                _shieldText.text =SingleTon<SaveManager>.Instance.GetInt("ShieldCount").ToString();
                 Debug.Log("SAved" + SingleTon<SaveManager>.Instance.GetInt("ShieldCount"));
             }
             if (_ArrowsBought)
             {
                 _noOfCoins.text = SingleTon<SaveManager>.Instance.GetInt("TotalCoins").ToString();
-                _arrowsText.GetComponent<Text>().text = SingleTon<SaveManager>.Instance.GetInt("ArrowsCount").ToString();
+                _arrowsText.text = SingleTon<SaveManager>.Instance.GetInt("ArrowsCount").ToString();
             }
             if (_brigadeBought)
             {
                 _noOfCoins.text =SingleTon<SaveManager>.Instance.GetInt("TotalCoins").ToString();
-                _brigadeText.GetComponent<Text>().text = SingleTon<SaveManager>.Instance.GetInt("brigadeCount").ToString();
+                _brigadeText.text = SingleTon<SaveManager>.Instance.GetInt("brigadeCount").ToString();
             }
  
 
@@ -242,7 +242,7 @@ using Privador;
                                 {
                                     cannonBallCount--;
                                     SingleTon<SaveManager>.Instance.SetInt("CannonCount", cannonBallCount);
-                                    _cannonText.GetComponent<Text>().text = cannonBallCount.ToString();
+                                    _cannonText.text = cannonBallCount.ToString();
                                     pm.FireCannon();
                                     SingleTon<AchievementManager>.Instance.UpdateCannonPowerUpCount(1);
                                 }
@@ -268,7 +268,7 @@ using Privador;
                             {
                                 shieldCount--;
                                 SingleTon<SaveManager>.Instance.SetInt("ShieldCount",shieldCount);
-                                _shieldText.GetComponent<Text>().text = shieldCount.ToString();
+                                _shieldText.text = shieldCount.ToString();
                                 pm.DeployShield();
                                 SingleTon<AchievementManager>.Instance.UpdateShieldPowerUpCount(1);
                             }
@@ -291,7 +291,7 @@ using Privador;
                             {
                                 arrowsCount--;
                                 SingleTon<SaveManager>.Instance.SetInt("ArrowsCount", arrowsCount);
-                                _arrowsText.GetComponent<Text>().text = arrowsCount.ToString();                                
+                                _arrowsText.text = arrowsCount.ToString();                                
                                 SingleTon<LevelManager>.Instance.DeployRainOfArrows();
                                 SingleTon<AchievementManager>.Instance.UpdateRainOfArrowsCount(1);
 
@@ -316,7 +316,7 @@ using Privador;
                             {
                                 brigadeCount--;
                                 SingleTon<SaveManager>.Instance.SetInt("brigadeCount", brigadeCount);
-                                _brigadeText.GetComponent<Text>().text = brigadeCount.ToString();
+                                _brigadeText.text = brigadeCount.ToString();
                                 SingleTon<LevelManager>.Instance.DeployElephantWave();
                                 SingleTon<AchievementManager>.Instance.UpdateElephantPowerUpCount(1);
                             }
@@ -515,7 +515,7 @@ using Privador;
             {
                 t += Time.deltaTime * rate;
                 _waveNo.fontSize = (int)Mathf.Lerp(originalFontSize, toFontSize, t);
-                yield return null; ;
+                yield return null;
             }
 
             yield return new WaitForSeconds(1.0f);

@@ -63,14 +63,14 @@ public class LevelManager : SingleTon<LevelManager>
 			if(player != null && player.GetPlayerStateMachine() != null)
 			{
 				uint s = player.GetPlayerStateMachine().StateID;
-				// Switches to state 3 only from states other than 3, 4 and 1, so this fires once
-				// per cleared wave.
-				if( (s != 3u) 
-						&& (s != 4u) 
-						&& (s != 1u)
+				// Switches to TakeOutSword only from states other than TakeOutSword, SwordCombat and
+				// Shoot, so this fires once per cleared wave.
+				if( (s != (uint)Player_States.TakeOutSword) 
+						&& (s != (uint)Player_States.SwordCombat) 
+						&& (s != (uint)Player_States.Shoot)
 				  )
 				{
-					player.GetPlayerStateMachine().ChangeState(3u);
+					player.GetPlayerStateMachine().ChangeState((uint)Player_States.TakeOutSword);
 					SingleTon<Privador.AI.EnemyWave>.Instance.ResetSpawner();
 					_tsWaveCleared = 0f;
 				}

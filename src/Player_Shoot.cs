@@ -36,7 +36,7 @@ public class Player_Shoot : FSMState
         if (targetLoc != Vector3.zero)
         {
             // Get Facing Direction
-            Vector3 targetDir = targetLoc - _owner.transform.position; ;
+            Vector3 targetDir = targetLoc - _owner.transform.position;
             Quaternion newRot = Quaternion.LookRotation(targetDir);
             // The dot product with the starting forward vector gives the unnormalised distance
             // ahead. A target 5 ahead and 2 sideways gives 5; anything under 3 returns to Idle.

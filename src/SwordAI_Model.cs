@@ -49,7 +49,7 @@ public class SwordAI_Model : MonoBehaviour {
 	public Transform m_BloodSpawnPt;
 	void SpawnBloodPFX()
 	{
-		Instantiate((GameObject)Resources.Load("Particles/AI_Blood2_fx", typeof(GameObject))
+		Instantiate(Resources.Load("Particles/AI_Blood2_fx", typeof(GameObject))
 		  ,m_BloodSpawnPt.position,
 		   Quaternion.identity);
 	}

@@ -21,9 +21,9 @@ public class UIAchievementItem : MonoBehaviour
 		this.description = description;
 		icon = lockedSprite;
 		// Assign achievement details.
-		Text titleText = GlobalHelper.FindChildGameObject(this.transform, "Title", true).GetComponent<Text>() as Text;
-		Text descriptionText = GlobalHelper.FindChildGameObject(this.transform, "Description", true).GetComponent<Text>() as Text;
-		Image iconImage = GlobalHelper.FindChildGameObject(this.transform, "Icon", true).GetComponent<Image>() as Image;
+		Text titleText = GlobalHelper.FindChildGameObject(this.transform, "Title", true).GetComponent<Text>();
+		Text descriptionText = GlobalHelper.FindChildGameObject(this.transform, "Description", true).GetComponent<Text>();
+		Image iconImage = GlobalHelper.FindChildGameObject(this.transform, "Icon", true).GetComponent<Image>();
 		
 		titleText.text = this.title;
 		descriptionText.text = this.description;

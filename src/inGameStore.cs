@@ -89,7 +89,7 @@ using Privador;
                                 SingleTon<SaveManager>.Instance.SetInt("CannonCount", cannonCount);
                                 Coins -= 50;
                                 SingleTon<SaveManager>.Instance.SetInt("TotalCoins",Coins);
-                                _noOfCoins.GetComponent<Text> ().text = Coins.ToString ();
+                                _noOfCoins.text = Coins.ToString ();
                                 // HUDManager.Instance must already exist, or this line throws.
                                 HUDManager.Instance._cannonBallBought = true;
                             }
@@ -108,7 +108,7 @@ using Privador;
                             SingleTon<SaveManager>.Instance.SetInt("ShieldCount", shieldCount);
                             Coins -= 50;
                             SingleTon<SaveManager>.Instance.SetInt("TotalCoins",Coins);
-                            _noOfCoins.GetComponent<Text> ().text = Coins.ToString ();
+                            _noOfCoins.text = Coins.ToString ();
                             HUDManager.Instance._shieldBought = true;
                         }
 					}
@@ -126,7 +126,7 @@ using Privador;
                             SingleTon<SaveManager>.Instance.SetInt("ArrowsCount", arrowsCount);
                             Coins -= 50;
                             SingleTon<SaveManager>.Instance.SetInt("TotalCoins",Coins);                          
-                            _noOfCoins.GetComponent<Text> ().text = Coins.ToString ();
+                            _noOfCoins.text = Coins.ToString ();
                             HUDManager.Instance._ArrowsBought = true;
                         }
 					}
@@ -146,7 +146,7 @@ using Privador;
 		                		Debug.Log ("prefs brigade"+ SingleTon<SaveManager>.Instance.GetInt("brigadeCount"));
 		                		Coins -= 50;
                                 SingleTon<SaveManager>.Instance.SetInt("TotalCoins",Coins);
-                                _noOfCoins.GetComponent<Text> ().text = Coins.ToString ();
+                                _noOfCoins.text = Coins.ToString ();
                                 HUDManager.Instance._brigadeBought = true;
 		                	}
 					}

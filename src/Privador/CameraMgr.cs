@@ -20,10 +20,10 @@ public class CameraMgr : MonoBehaviour
     private bool    _FadeIn;
     
     // We are remembering player initial rotation to calculate below offsets
-    public Vector3 m_FollowOffset			= new Vector3(4.8590478706359863f, 1.5f, -3.600487232208252f);
-    public Vector3 m_OrientationOffset      = new Vector3(-2.8667359352111816f, -41.391918182373047f, 0.5f);
+    public Vector3 m_FollowOffset			= new Vector3(4.859048f, 1.5f, -3.6004872f);
+    public Vector3 m_OrientationOffset      = new Vector3(-2.866736f, -41.39192f, 0.5f);
     public Vector3 m_CombatOffset           = new Vector3(2f, 1.5f, -5.0f);
-    public Vector3 m_CombatOrientation      = new Vector3(-2.8667359352111816f, -16.3f, 0.0f);
+    public Vector3 m_CombatOrientation      = new Vector3(-2.866736f, -16.3f, 0.0f);
 	
 	private Vector3 _initialPlayerRot       = Vector3.zero;
     private Quaternion _combatToRot         = Quaternion.identity;
