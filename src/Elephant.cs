@@ -41,9 +41,9 @@ public class Elephant : MonoBehaviour
 	void OnTriggerEnter(Collider other)
 	{
 		// Damage is given to an object tagged Enemy that has an EnemyAI.
-		if(other.tag.Contains("Enemy") && other.collider.GetComponent<EnemyAI>() != null)
+		if(other.tag.Contains("Enemy") && other.GetComponent<EnemyAI>() != null)
 		{
-			other.collider.GetComponent<EnemyAI>().DoDamage(1000);
+			other.GetComponent<EnemyAI>().DoDamage(1000);
 		}
 	}
 }

@@ -31,17 +31,17 @@ public class NewVersionInfo : MonoBehaviour
         if (updateMsgType == UpdateMsgType.ForceUpdate)
         {
             // A forced update shows only DOWNLOAD_ONLY, so the player cannot skip it.
-            GlobalHelper.FindChildGameObject(transform, "SKIP", true).gameObject.SetActive(false);
-            GlobalHelper.FindChildGameObject(transform, "DOWNLOAD", true).gameObject.SetActive(false);
-            GlobalHelper.FindChildGameObject(transform, "DOWNLOAD_ONLY", true).gameObject.SetActive(true);
+            GlobalHelper.FindChildGameObject(transform, "SKIP", true).SetActive(false);
+            GlobalHelper.FindChildGameObject(transform, "DOWNLOAD", true).SetActive(false);
+            GlobalHelper.FindChildGameObject(transform, "DOWNLOAD_ONLY", true).SetActive(true);
         }
         else if (updateMsgType == UpdateMsgType.BlockGame)
         {
             // A blocked build hides SKIP and DOWNLOAD and does not turn on DOWNLOAD_ONLY, so no
             // button here leads onward.
             GlobalHelper.FindChildGameObject(transform, "Text", true).GetComponent<Text>().text = "UPDATE REQUIRED.";
-            GlobalHelper.FindChildGameObject(transform, "SKIP", true).gameObject.SetActive(false);
-            GlobalHelper.FindChildGameObject(transform, "DOWNLOAD", true).gameObject.SetActive(false);
+            GlobalHelper.FindChildGameObject(transform, "SKIP", true).SetActive(false);
+            GlobalHelper.FindChildGameObject(transform, "DOWNLOAD", true).SetActive(false);
         }
 
         Button[] allButtons = GetComponentsInChildren<Button>();

@@ -36,12 +36,12 @@ public class Player_Model : MonoBehaviour {
 	
 	void ReleaseArrow()
 	{
-		GlobalHelper.FindChildGameObject(transform,"A@Bow_01",true).gameObject.GetComponent<BowScript>().ReleaseArrow();
+		GlobalHelper.FindChildGameObject(transform,"A@Bow_01",true).GetComponent<BowScript>().ReleaseArrow();
 	}
 	
 	void SpawnArrow()
 	{
-		GlobalHelper.FindChildGameObject(transform,"A@Bow_01",true).gameObject.GetComponent<BowScript>().SpawnArrow();
+		GlobalHelper.FindChildGameObject(transform,"A@Bow_01",true).GetComponent<BowScript>().SpawnArrow();
 	}
 	
 	void TakeOutSword()

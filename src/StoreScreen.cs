@@ -128,7 +128,7 @@ public class StoreScreen : UIScreen
 	public override void OnClick ()
 	{
 		base.OnClick ();
-		switch (EventSystem.current.currentSelectedGameObject.gameObject.name) {
+		switch (EventSystem.current.currentSelectedGameObject.name) {
 		case "CannonBall":
 			if(!_isUtilities){
 				Debug.Log("store Iab");

@@ -15,7 +15,6 @@ namespace UnityEngine
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public Renderer renderer { get { return go.renderer; } }
         public AudioSource audio { get { return go.audio; } }
-        public Collider collider { get { return go.collider; } }
         public GUITexture guiTexture { get { return go.guiTexture; } }
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }

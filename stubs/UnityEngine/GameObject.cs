@@ -85,7 +85,6 @@ namespace UnityEngine
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
         public void SendMessage(string methodName) { Engine.Send(this, methodName, false, null); }
